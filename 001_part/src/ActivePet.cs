@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ActivePet : MonoBehaviour {
+
+	public static ActivePet instance;
+
+	void Awake () {
+		// The last pet to wake becomes the instance. There is no duplicate check.
+		instance = this;
+	}
+}

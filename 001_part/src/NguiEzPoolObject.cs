@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour of its own. Start and Update are empty.
+/// </summary>
+public class NguiEzPoolObject : MonoBehaviour {
+
+	void Start () {
+	}
+
+	void Update () {
+	}
+}
