@@ -1,0 +1,33 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Shows one of the character's costume objects.
+/// </summary>
+public class GearChanger : MonoBehaviour
+{
+	public GameObject[] costumes;
+
+	/// <summary>
+	/// Wears the saved costume id; an id not in the list wears index 0.
+	/// </summary>
+	void Start ()
+	{
+		Character character = GetComponent<PlayerStatus> ().character;
+		GearChangeManager g = GearChangeManager.instance;
+		GearChangeManager.Costume[] list = character switch {
+			Character.Edna => g.ednaCostume,
+			Character.Louisa => g.louisaCostume,
+			Character.Soul => g.soulCostume,
+			_ => g.alasterCostume
+		};
+		int id = PlayerPrefs.GetInt ("costume_" + character.ToString ().ToLower ());
+		ChangeCostumeById (Math.Max (Array.FindIndex (list, costume => costume.id == id), 0));
+	}
+
+	public void ChangeCostumeById (int index)
+	{
+		for (int i = 0; i < costumes.Length; i++)
+			costumes [i].SetActive (i == index);
+	}
+}

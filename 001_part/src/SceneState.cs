@@ -1,0 +1,8 @@
+/// <summary>
+/// The scene a script runs in.
+/// </summary>
+public enum SceneState
+{
+	menu,
+	battle
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TreasureChest : MonoBehaviour {
+
+	public bool opened;
+
+	public void Open () {
+		opened = true;
+	}
+}
