@@ -18,8 +18,11 @@ public class DailyBooster : MonoBehaviour
 	public void Init ()
 	{
 		isBoostUnlocked = GameDataManager.instance.GetStageProgress() >= 23;
-		if (!isBoostUnlocked)
+		if (!isBoostUnlocked) {
+			activateBtn.SetActive (false);
+			group.RemoveNotif (2);
 			return;
+		}
 		
 		if (ObscuredPrefs.HasKey ("dailyBoosterQuota")) {
 			activateBtn.SetActive (false);

@@ -7,7 +7,7 @@ public enum ConsumeSlot
 }
 
 /// <summary>
-/// The two potion slots; every change is saved at once.
+/// The two potion slots; every change to a slot is saved at once.
 /// </summary>
 [System.Serializable]
 public class PlayerConsumable
@@ -26,7 +26,7 @@ public class PlayerConsumable
 			slotB = item;
 			amountB = amount;
 		}
-		Save ();
+		Save (slot);
 	}
 
 	public void AddItem (ConsumeSlot slot, int amount)
@@ -35,7 +35,7 @@ public class PlayerConsumable
 			amountA += amount;
 		else
 			amountB += amount;
-		Save ();
+		Save (slot);
 	}
 
 	public void Consume (ConsumeSlot slot)
@@ -43,11 +43,13 @@ public class PlayerConsumable
 		AddItem (slot, -1);
 	}
 
-	private void Save ()
+	/// <summary>
+	/// Saves only the changed slot, since each slot button holds its own copy of both.
+	/// </summary>
+	private void Save (ConsumeSlot slot)
 	{
-		PlayerPrefs.SetString ("consumeA", slotA ? slotA.id : "");
-		PlayerPrefs.SetString ("consumeB", slotB ? slotB.id : "");
-		PlayerPrefs.SetInt ("consumeA_amount", amountA);
-		PlayerPrefs.SetInt ("consumeB_amount", amountB);
+		Item item = slot == ConsumeSlot.A ? slotA : slotB;
+		PlayerPrefs.SetString ("consume" + slot, item ? item.id : "");
+		PlayerPrefs.SetInt ("consume" + slot + "_amount", slot == ConsumeSlot.A ? amountA : amountB);
 	}
 }
