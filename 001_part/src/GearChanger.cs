@@ -9,7 +9,7 @@ public class GearChanger : MonoBehaviour
 	public GameObject[] costumes;
 
 	/// <summary>
-	/// Wears the saved costume id; an id not in the list wears index 0.
+	/// Wears the saved costume id (its last match, as CostumeSelector maps it); an id not in the list wears index 0.
 	/// </summary>
 	void Start ()
 	{
@@ -22,7 +22,7 @@ public class GearChanger : MonoBehaviour
 			_ => g.alasterCostume
 		};
 		int id = PlayerPrefs.GetInt ("costume_" + character.ToString ().ToLower ());
-		ChangeCostumeById (Math.Max (Array.FindIndex (list, costume => costume.id == id), 0));
+		ChangeCostumeById (Math.Max (Array.FindLastIndex (list, costume => costume.id == id), 0));
 	}
 
 	public void ChangeCostumeById (int index)
