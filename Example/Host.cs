@@ -141,7 +141,7 @@ public static class Host
 			return "[" + string.Join (", ", list.Cast<object> ().Select (Text)) + "]";
 		if (v is IFormattable f)
 			return f.ToString (null, CultureInfo.InvariantCulture);
-		if (v != null && v.GetType ().IsSerializable && !v.GetType ().IsPrimitive)
+		if (v != null && Attribute.IsDefined (v.GetType (), typeof (SerializableAttribute)))
 			return "{" + string.Join (", ", v.GetType ().GetFields ().Select (fi => fi.Name + "=" + Text (fi.GetValue (v)))) + "}";
 		return v == null ? "null" : v.ToString ();
 	}
