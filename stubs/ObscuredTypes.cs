@@ -13,8 +13,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static ObscuredInt operator -- (ObscuredInt o) { return o.value - 1; }
 
 		public override string ToString () { return value.ToString (); }
-		public override bool Equals (object obj) { return obj is ObscuredInt o && o.value == value; }
-		public override int GetHashCode () { return value.GetHashCode (); }
 	}
 
 	public static class ObscuredPrefs

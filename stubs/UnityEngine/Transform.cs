@@ -34,10 +34,6 @@ namespace UnityEngine
 
 		public Vector3 forward { get { return rotation.forward; } }
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild (int index) { return children[index]; }
-
 		/// <summary>
 		/// Follows an "a/b" path over direct children by name, inactive ones too; null when missing.
 		/// </summary>
