@@ -138,6 +138,16 @@ public class StatusTests : SceneTest
 	}
 
 	[Fact]
+	public void ConfirmSavesWithoutTheEquipmentsStatPoints ()
+	{
+		Open (Al + ",\"Str\":5}", "pref alaster_armor {\"subOption1\":{\"option\":9,\"value\":2}}");
+		Assert.Equal ("24", Row ("Damage"));
+		Run ("send Menu/Status AddSTR", "send Menu/Status Confirm");
+		Assert.Equal ((6, 22f, 11f), (Saved ().Str, Saved ().damage, Saved ().defense));
+		Assert.Equal ("26", Row ("Damage"));
+	}
+
+	[Fact]
 	public void WithoutSpAddingDoesNothingAndANegativeSpStillReminds ()
 	{
 		Open ("pref data_alaster {\"level\":2,\"Str\":5,\"damage\":30}");

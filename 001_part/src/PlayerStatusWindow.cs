@@ -302,35 +302,44 @@ public class PlayerStatusWindow : MonoBehaviour
         Int.text = tempInt.ToString();
         Vit.text = tempVit.ToString();
 
+        FoldEquipmentStats(1);
+    }
+
+    /// <summary>
+    /// Adds (sign 1) or takes back out (sign -1) the equipment's stat points, converted at the
+    /// per-point rates, in player's fields.
+    /// </summary>
+    void FoldEquipmentStats(int sign)
+    {
         // STR feeds physical damage for these three characters only. Edna's damage comes from INT
         // instead.
         if (player.character == Character.Alaster || player.character == Character.Louisa || player.character == Character.Soul)
         {
             // Stat points from equipment are converted here at the per-point rates and folded into
             // player's fields. Flat equipment bonuses stay separate in the eq_ fields.
-            player.damage += player.Patk() * eq_STR;
+            player.damage += sign * player.Patk() * eq_STR;
         }
-        player.defense += player.Def() * eq_STR;
-        player.stunResist += player.Stun() * eq_STR;
+        player.defense += sign * player.Def() * eq_STR;
+        player.stunResist += sign * player.Stun() * eq_STR;
 
-        player.critical += player.Crit() * eq_AGI;
-        player.cooldownRed += player.CdRed() * eq_AGI;
-        player.attackSpeed += player.Aspd() * eq_AGI;
+        player.critical += sign * player.Crit() * eq_AGI;
+        player.cooldownRed += sign * player.CdRed() * eq_AGI;
+        player.attackSpeed += sign * player.Aspd() * eq_AGI;
 
         if (player.character == Character.Edna)
         {
-            player.damage += player.Matk() * eq_INT;
+            player.damage += sign * player.Matk() * eq_INT;
         }
         // INT raises MP and MP regen for every character.
-        player.mp += player.Mp() * eq_INT;
-        player.mpRegen += player.MpRegen() * eq_INT;
+        player.mp += sign * player.Mp() * eq_INT;
+        player.mpRegen += sign * player.MpRegen() * eq_INT;
 
         // One elemental rate applies to all three resistances.
-        player.flameResist += player.EleRes() * eq_VIT;
-        player.iceResist += player.EleRes() * eq_VIT;
-        player.poisonResist += player.EleRes() * eq_VIT;
-        player.hp += player.Hp() * eq_VIT;
-        player.hpRegen += player.HpRegen() * eq_VIT;
+        player.flameResist += sign * player.EleRes() * eq_VIT;
+        player.iceResist += sign * player.EleRes() * eq_VIT;
+        player.poisonResist += sign * player.EleRes() * eq_VIT;
+        player.hp += sign * player.Hp() * eq_VIT;
+        player.hpRegen += sign * player.HpRegen() * eq_VIT;
     }
 
     void SetAlsPassive()
@@ -1218,6 +1227,8 @@ public class PlayerStatusWindow : MonoBehaviour
             player.poisonResist = poisonResist;
         }
 
+        // The equipment's stat points come out before saving, or the next Init would add them again.
+        FoldEquipmentStats(-1);
         // Saves before Init, because Init reloads the data from storage.
         player.SaveAll();
 
