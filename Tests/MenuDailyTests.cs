@@ -183,6 +183,13 @@ public class MenuDailyTests : SceneTest
 	}
 
 	[Fact]
+	public void ABuffThatEndedWhileTheCountdownWasStoppedIsClearedAtTheStart ()
+	{
+		Run (Today, "pref timeCounter 9000.0", "pref buff_loot_end 7000.0", "load menu", "send " + T + " ActivateLoot", "wait 1.1");
+		Assert.Equal ("15 min", Text ("Menu/MainMenu/LootTime"));
+	}
+
+	[Fact]
 	public void APermanentPurchaseIsLeftOutAndCheckBuffEndsOnlyPassedBuffs ()
 	{
 		Run (Today, "pref more_exp 1", "pref timeCounter 100.0", "pref buff_exp_end 1000.5", "pref buff_loot_end 5000.5", "load menu", "wait 1");

@@ -111,6 +111,13 @@ public class MenuShopTests : SceneTest
 	}
 
 	[Fact]
+	public void TheInventoryPageListsWhatIsOwnedEachTimeItIsShown ()
+	{
+		Run ("pref gold 50", "pref item_hp_potion 2", "load menu", "send " + Hp + " OnClick", "activate Menu/Inventory off", "activate Menu/Inventory on");
+		Assert.Equal ("hp_potion x3", Text ("Menu/Inventory/List"));
+	}
+
+	[Fact]
 	public void ADirectEntryBuysOneOnlyWhenTheGoldCoversIt ()
 	{
 		Run ("pref gold 120", "pref item_hp_potion 2", "load menu", "send " + Hp + " OnClick", "send Menu/Shop/List/iron OnClick");

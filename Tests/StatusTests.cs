@@ -148,6 +148,15 @@ public class StatusTests : SceneTest
 	}
 
 	[Fact]
+	public void ACancelledPreviewIsNotTakenByALaterConfirm ()
+	{
+		Open (Al + ",\"Agi\":5}");
+		Run ("send Menu/Status AddAGI", "send Menu/Status AddAGI", "send Menu/Status Cancel", "send Menu/Status AddVIT", "send Menu/Status Confirm");
+		Assert.Equal ((5, 1, 0f), (Saved ().Agi, Saved ().Vit, Saved ().attackSpeed));
+		Assert.Equal ("0.00%", Row ("AttackSpeed"));
+	}
+
+	[Fact]
 	public void WithoutSpAddingDoesNothingAndANegativeSpStillReminds ()
 	{
 		Open ("pref data_alaster {\"level\":2,\"Str\":5,\"damage\":30}");

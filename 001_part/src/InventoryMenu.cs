@@ -12,7 +12,7 @@ public class InventoryMenu : MonoBehaviour
 	private Item inspected;
 	private Item found;
 
-	void Start ()
+	void OnEnable ()
 	{
 		RefreshConsume ();
 	}

@@ -45,6 +45,7 @@ public class MainMenu : MonoBehaviour
 			PlayerPrefs.SetString ("dailyDate", today);
 		}
 		dailyBooster.Init ();
+		TimedBuff.instance.CheckBuff ();
 		TimedBuff.instance.StartCountDown ();
 		goldLabel.text = PlayerPrefs.GetInt ("gold").ToString ();
 		rubyLabel.text = PlayerPrefs.GetInt ("ruby").ToString ();

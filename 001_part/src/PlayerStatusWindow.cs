@@ -103,6 +103,7 @@ public class PlayerStatusWindow : MonoBehaviour
 
     public void Init()
     {
+        hp = mp = dmg = crit = def = atkSpeed = hpRegen = mpRegen = stunResist = flameResist = iceResist = poisonResist = cdRed = 0;
 
         // Child lookups happen once. Character data is reloaded on every call, so stat changes
         // made by SetEquipmentValues never stack across calls.
@@ -351,7 +352,7 @@ public class PlayerStatusWindow : MonoBehaviour
     void SetEdnaPassive()
     {
         // dmg holds the last damage preview from AddSTR or AddINT. It is 0 until one of them has
-        // run, and nothing in this class clears it afterwards.
+        // run since the last Init, which clears it.
         p_dmg = Mathf.FloorToInt((charReference.passive1ValA/100)*(dmg+eq_dmg));
         // Edna's passive adds to cooldown reduction, and Louisa's adds to attack speed. Both show
         // up in the green bonus and in combined totals.
