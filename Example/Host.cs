@@ -21,6 +21,11 @@ public static class Host
 			return;
 		switch (w [0]) {
 		case "pref":
+			if (w.Length == 2) {
+				if (PlayerPrefs.HasKey (w [1]))
+					Console.WriteLine (Saved (w [1]));
+				break;
+			}
 			string value = line.Trim ().Split (' ', 3, StringSplitOptions.RemoveEmptyEntries) [2];
 			if (int.TryParse (value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i))
 				PlayerPrefs.SetInt (w [1], i);
@@ -38,6 +43,10 @@ public static class Host
 				Call (Find (w [1]), w [2], values);
 			else
 				Find (w [1]).SendMessage (w [2], values.FirstOrDefault ());
+			break;
+		case "move":
+			float[] xyz = line.Trim ().Split (' ', StringSplitOptions.RemoveEmptyEntries).Skip (2).Select (v => float.Parse (v, CultureInfo.InvariantCulture)).ToArray ();
+			Find (w [1]).transform.position = new Vector3 (xyz [0], xyz [1], xyz [2]);
 			break;
 		case "activate":
 			Find (w [1]).SetActive (w [2] == "on");
@@ -94,8 +103,18 @@ public static class Host
 		foreach (Component c in go.GetComponents<Component> ()) {
 			MethodInfo m = c.GetType ().GetMethod (method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 			if (m != null)
-				m.Invoke (c, values);
+				m.Invoke (c, BindingFlags.DoNotWrapExceptions, null, values, null);
 		}
+	}
+
+	/// <summary>
+	/// The saved value as it was set: a string, an int or a float.
+	/// </summary>
+	static string Saved (string key)
+	{
+		if (PlayerPrefs.GetInt (key, 0) == PlayerPrefs.GetInt (key, 1))
+			return PlayerPrefs.GetInt (key).ToString (CultureInfo.InvariantCulture);
+		return PlayerPrefs.GetString (key, null) ?? PlayerPrefs.GetFloat (key).ToString (CultureInfo.InvariantCulture);
 	}
 
 	static object Parse (string v)
@@ -110,11 +129,11 @@ public static class Host
 	}
 
 	/// <summary>
-	/// The object's active state and position, then each component's public fields.
+	/// The object's active state, position and facing, then each component's public fields.
 	/// </summary>
 	public static string Show (GameObject go)
 	{
-		string s = go.name + " active=" + go.activeSelf + " position=" + go.transform.position + " scale=" + go.transform.localScale;
+		string s = go.name + " active=" + go.activeSelf + " position=" + go.transform.position + " forward=" + go.transform.forward + " scale=" + go.transform.localScale;
 		foreach (Component c in go.GetComponents<Component> ()) {
 			if (c is Transform)
 				continue;
@@ -141,8 +160,10 @@ public static class Host
 			return "[" + string.Join (", ", list.Cast<object> ().Select (Text)) + "]";
 		if (v is IFormattable f)
 			return f.ToString (null, CultureInfo.InvariantCulture);
+		if (v is bool b)
+			return b.ToString ();
 		if (v != null && Attribute.IsDefined (v.GetType (), typeof (SerializableAttribute)))
-			return "{" + string.Join (", ", v.GetType ().GetFields ().Select (fi => fi.Name + "=" + Text (fi.GetValue (v)))) + "}";
+			return "{" + string.Join (", ", v.GetType ().GetFields (BindingFlags.Public | BindingFlags.Instance).Select (fi => fi.Name + "=" + Text (fi.GetValue (v)))) + "}";
 		return v == null ? "null" : v.ToString ();
 	}
 }

@@ -41,10 +41,13 @@ public static class Kit
 	}
 
 	/// <summary>
-	/// The game data objects that each scene holds first: the exp table, and the items.
+	/// The game data objects that each scene holds first: the exp table, and the items. "selected" is
+	/// saved as "alaster" when unset, as the character selection before the menu would have.
 	/// </summary>
 	public static GameDataManager GameData (GameObject root)
 	{
+		if (!PlayerPrefs.HasKey ("selected"))
+			PlayerPrefs.SetString ("selected", "alaster");
 		GameDataManager gdm = Add<GameDataManager> (root, "GameData");
 		gdm.expTable = new ExpTable { table = Enumerable.Range (1, 10).Select (i => new ExpTable.Level { nextLevelExp = i * 100 }).ToArray () };
 		InventoryManager im = Add<InventoryManager> (root, "Items");
@@ -58,7 +61,7 @@ public static class Kit
 	}
 
 	/// <summary>
-	/// The character named by "selected", Alaster when unset or unknown.
+	/// The character named by "selected", Alaster when unknown.
 	/// </summary>
 	public static Character Selected ()
 	{

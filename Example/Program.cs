@@ -14,7 +14,7 @@ public static class Program
 		while ((line = Console.ReadLine ()) != null) {
 			try {
 				Host.Run (line);
-			} catch (ArgumentException e) {
+			} catch (Exception e) {
 				Console.WriteLine (e.Message);
 			}
 		}

@@ -18,7 +18,15 @@ public class UISprite : UIWidget
 
 public class UISlider : MonoBehaviour
 {
-	public float value;
+	float current;
+
+	/// <summary>
+	/// Kept within 0..1.
+	/// </summary>
+	public float value {
+		get { return current; }
+		set { current = System.Math.Clamp (value, 0f, 1f); }
+	}
 }
 
 public class UIButton : MonoBehaviour
