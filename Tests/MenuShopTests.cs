@@ -88,15 +88,15 @@ public class MenuShopTests : SceneTest
 	}
 
 	[Fact]
-	public void SetTouchSetsTheFxByItsSecondValueAndEnablesTheCollider ()
+	public void SetTouchSetsTheColliderByItsFirstValueAndTheFxByItsSecond ()
 	{
 		Run ("load menu");
-		Get<Collider> ("Menu/SlotA").enabled = false;
 		Run ("send Menu/SlotA SetTouch false true");
 		Assert.True (Host.Find ("Menu/SlotA/fx").activeSelf);
-		Assert.True (Get<Collider> ("Menu/SlotA").enabled);
+		Assert.False (Get<Collider> ("Menu/SlotA").enabled);
 		Run ("send Menu/SlotA SetTouch true false");
 		Assert.False (Host.Find ("Menu/SlotA/fx").activeSelf);
+		Assert.True (Get<Collider> ("Menu/SlotA").enabled);
 	}
 
 	[Fact]

@@ -81,6 +81,8 @@ public class StatusTests : SceneTest
 			"pref edna_weapon {\"mainOption1\":{\"option\":1,\"value\":50},\"subOption1\":{\"option\":11,\"value\":3},\"subOption2\":{\"option\":9,\"value\":3}}");
 		Assert.Equal ("26[00ff00](+55)[-]", Row ("Damage"));
 		Assert.Equal ("0.00%[00ff00](+5.00%)[-]", Row ("CdRed"));
+		Run ("send Menu/Status AddINT", "send Menu/Status Cancel");
+		Assert.Equal ("26[00ff00](+55)[-]", Row ("Damage"));
 	}
 
 	[Fact]

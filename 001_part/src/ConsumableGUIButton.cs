@@ -294,7 +294,7 @@ public class ConsumableGUIButton : MonoBehaviour
 	public void SetTouch (bool on, bool _fx)
 	{
 		if(col)
-			col.enabled = true;
+			col.enabled = on;
 		if(fx)
 			fx.SetActive (_fx);
 	}

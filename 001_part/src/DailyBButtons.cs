@@ -128,6 +128,7 @@ public class DailyBButtons : MonoBehaviour {
 			break;
 		}
 		CheckAvailability ();
+		progress.gameObject.SetActive (isAvailable);
 		SetEntryLabel ();
 	}
 
