@@ -65,7 +65,6 @@ public class ConsumableGUIButton : MonoBehaviour
 			amt = con.amountB;
 		}
 		if (item == null) {
-			item = null;
 			icon.spriteName = string.Empty;
 			amount.text = string.Empty;
 			con.ChangeItem (slot, item);
@@ -132,7 +131,7 @@ public class ConsumableGUIButton : MonoBehaviour
 		if(string.IsNullOrEmpty(item.id))
 			return;
 		if(amt < 5) {
-			Item foundItem = im.consumeDatabase.GetItem(item.id);;
+			Item foundItem = im.consumeDatabase.GetItem(item.id);
 			int need = 5 - amt;
 			int returnedAmt = 0;
 				if (foundItem.amount - need <= 0) {

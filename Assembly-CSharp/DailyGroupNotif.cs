@@ -13,7 +13,6 @@ public class DailyGroupNotif : MonoBehaviour
 	/// One flag per notification source; DailyBooster uses index 2. Valid indexes are 0 to 2.
 	/// </summary>
 	private bool[] notif = new bool[3];
-	private int notifCount;
 	private GameDataManager gdm;
 	public GameObject notifier;
 	public Unlockable[] unlockables;

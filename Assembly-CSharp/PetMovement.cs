@@ -21,10 +21,7 @@ public class PetMovement : MonoBehaviour {
 
 	float step;
 
-	float waitForNextAttack;
-
 	bool targetReached;
-	float targetCd;
 
 	bool lockMovement;
 
@@ -107,10 +104,10 @@ public class PetMovement : MonoBehaviour {
 		
 		// Searches 100 units around the follow point, not the pet, for enemies and chests. Returns
 		// null if none are found.
-		Collider[] cols = Physics.OverlapSphere(target.transform.position, 100, 1 << LayerMask.NameToLayer("Enemy") | 1 << LayerMask.NameToLayer("Chest"));
+		Collider[] cols = Physics.OverlapSphere(target.position, 100, 1 << LayerMask.NameToLayer("Enemy") | 1 << LayerMask.NameToLayer("Chest"));
 		
 		foreach(Collider col in cols){
-			float dist = (col.transform.position - target.transform.position).magnitude;
+			float dist = (col.transform.position - target.position).magnitude;
 			
 			if(dist < minDist){
 				minDist = dist;
@@ -144,11 +141,8 @@ public class PetMovement : MonoBehaviour {
 		Transform closestEnemy = GetClosestEnemy();
 
 		if(closestEnemy){
-			float distance = Vector3.Distance(transform.position, closestEnemy.position);
-			
-			float ratio = (distance - 10f)/distance;
 			// Lands halfway to the enemy, e.g. 30 units away ends 15 units short.
-			Vector3 center = Vector3.Lerp(transform.position, closestEnemy.transform.position, 0.5f);
+			Vector3 center = Vector3.Lerp(transform.position, closestEnemy.position, 0.5f);
 			
 			transform.position = center;
 

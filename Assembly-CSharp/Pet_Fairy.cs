@@ -28,7 +28,6 @@ public class Pet_Fairy : MonoBehaviour {
 	AudioSource m_audio;
 
 	float autoTimer;
-	float ultTimer;
 
 	bool commencingAttack;
 
@@ -163,8 +162,8 @@ public class Pet_Fairy : MonoBehaviour {
 		yield return new WaitForSeconds(0.2f);
 
 		finDmg = status.damage * (status.ult_valA / 10f);
-		Collider[] victimz = Physics.OverlapSphere (transform.position, sbRadius, layerMask);	
-		foreach (Collider victim in victimz) {
+		Collider[] finalVictims = Physics.OverlapSphere (transform.position, sbRadius, layerMask);	
+		foreach (Collider victim in finalVictims) {
 			if (victim.CompareTag ("Enemy")) {
 				victim.GetComponent<EnemyHealth> ().TakeDamage (transform, finDmg, false, 0f, false, out dead);
 				// Only enemies caught by the final blast are frozen, for ult_valB seconds.

@@ -31,7 +31,6 @@ public class Pet_Fox : MonoBehaviour {
 	GameManager manager;
 
 	float autoTimer;
-	float ultTimer;
 
 	bool commencingAttack;
 

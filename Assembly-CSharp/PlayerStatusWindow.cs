@@ -46,8 +46,8 @@ public class PlayerStatusWindow : MonoBehaviour
     /// negative when saved allocations exceed that budget.
     /// </summary>
     int SP;
-    int tempLv, tempStr, tempAgi, tempInt, tempVit;
-    bool isReset, showCombined;
+    int tempStr, tempAgi, tempInt, tempVit;
+    bool showCombined;
 
     UILabel detailToggle;
     UILabel abilityToggle;
@@ -79,9 +79,9 @@ public class PlayerStatusWindow : MonoBehaviour
     float eq_burst, eq_conserve, eq_recharge, eq_frenzy, eq_focus, eq_temper, eq_lifesteal, eq_manasteal, eq_resistance;
 
     /// <summary>
-    /// NGUI colour markup that wraps a bonus as green "(+N)"; b closes the colour.
+    /// NGUI colour markup that wraps a bonus as green "(+N)"; bonusClose closes the colour.
     /// </summary>
-    string a = "[00ff00](+", b=")[-]";
+    string bonusOpen = "[00ff00](+", bonusClose = ")[-]";
     /// <summary>
     /// Nine slots, one for each ability option checked in ShowAbilitiesValues, so the fill index
     /// never passes 8.
@@ -123,7 +123,7 @@ public class PlayerStatusWindow : MonoBehaviour
             Level = main.Find("level").GetComponent<UILabel>();
             exp = Level.transform.Find("exp").GetComponent<UISlider>();
             expDetail = exp.transform.Find("expLabel").GetComponent<UILabel>();
-            Sp = main.transform.Find("SP").GetComponent<UILabel>();
+            Sp = main.Find("SP").GetComponent<UILabel>();
 
             Str = main.Find("str/val").GetComponent<UILabel>();
             Agi = main.Find("agi/val").GetComponent<UILabel>();
@@ -681,70 +681,70 @@ public class PlayerStatusWindow : MonoBehaviour
         // with no equipment damage stays hidden.
         if (eq_dmg > 0)
         {
-            damage.text += a + Mathf.FloorToInt(eq_dmg + p_dmg) + b;
+            damage.text += bonusOpen + Mathf.FloorToInt(eq_dmg + p_dmg) + bonusClose;
         }
 
 
         if (eq_def > 0)
         {
-            defense.text += a + Mathf.FloorToInt(eq_def) + b;
+            defense.text += bonusOpen + Mathf.FloorToInt(eq_def) + bonusClose;
         }
 
         if (eq_crit > 0 || p_crit>0)
         {
-            critical.text += a + (eq_crit+p_crit).ToString("F2") + "%" + b;
+            critical.text += bonusOpen + (eq_crit+p_crit).ToString("F2") + "%" + bonusClose;
         }
 
         if (eq_atkSpeed > 0 || p_aspd>0)
         {
-            aspd.text += a + (eq_atkSpeed+p_aspd).ToString("F2") + "%" + b;
+            aspd.text += bonusOpen + (eq_atkSpeed+p_aspd).ToString("F2") + "%" + bonusClose;
         }
 
         if (eq_hp > 0)
         {
-            maxHp.text += a + Mathf.FloorToInt(eq_hp) + b;
+            maxHp.text += bonusOpen + Mathf.FloorToInt(eq_hp) + bonusClose;
         }
 
         if (eq_hpRegen > 0)
         {
-            HpRegen.text += a + eq_hpRegen.ToString("F2") + b;
+            HpRegen.text += bonusOpen + eq_hpRegen.ToString("F2") + bonusClose;
         }
 
         if (eq_mp > 0)
         {
-            maxMp.text += a + Mathf.FloorToInt(eq_mp) + b;
+            maxMp.text += bonusOpen + Mathf.FloorToInt(eq_mp) + bonusClose;
         }
 
         if (eq_mpRegen > 0)
         {
-            MpRegen.text += a + eq_mpRegen.ToString("F2") + b;
+            MpRegen.text += bonusOpen + eq_mpRegen.ToString("F2") + bonusClose;
         }
 
         if (eq_cdRed > 0 || p_cd>0)
         {
-            CdRed.text += a + (eq_cdRed+p_cd).ToString("F2") + "%" + b;
+            CdRed.text += bonusOpen + (eq_cdRed+p_cd).ToString("F2") + "%" + bonusClose;
         }
 
         // The Resistance ability adds to stun and to each elemental resistance.
         if (eq_stunResist > 0 || p_stun > 0 || eq_resistance>0)
         {
-            stunRes.text += a + (eq_stunResist + p_stun + eq_resistance).ToString("F2") + "%" + b;
+            stunRes.text += bonusOpen + (eq_stunResist + p_stun + eq_resistance).ToString("F2") + "%" + bonusClose;
         }
 
         if (eq_flameResist > 0 || eq_resistance>0)
         {
-            FireRes.text += a + (eq_flameResist + eq_resistance).ToString("F2") + "%" + b;
+            FireRes.text += bonusOpen + (eq_flameResist + eq_resistance).ToString("F2") + "%" + bonusClose;
         }
 
 
         if (eq_iceResist > 0 || eq_resistance>0)
         {
-            IceRes.text += a + (eq_iceResist + eq_resistance).ToString("F2") + "%" + b;
+            IceRes.text += bonusOpen + (eq_iceResist + eq_resistance).ToString("F2") + "%" + bonusClose;
         }
 
         if (eq_poisonResist > 0 || eq_resistance>0)
         {
-            PoisonRes.text += a + (eq_poisonResist + eq_resistance).ToString("F2") + "%" + b;
+            PoisonRes.text += bonusOpen + (eq_poisonResist + eq_resistance).ToString("F2") + "%" + bonusClose;
         }
     }
 
@@ -911,9 +911,9 @@ public class PlayerStatusWindow : MonoBehaviour
                 break;
             case Options.Frenzy:
                 // The 20 s base is scaled by val percent, so 25 gives 20 + 5 = 25 s.
-                float f = 20+(20*(val/100));
+                float furyDuration = 20+(20*(val/100));
                 stat.text = "[FFAE00]Frenzy + " + val.ToString("F2") + "%";
-                desc.text = "Fury duration increase to [FFFF00]"+f.ToString("F2")+"s[-]";
+                desc.text = "Fury duration increase to [FFFF00]"+furyDuration.ToString("F2")+"s[-]";
                 break;
             case Options.Focus:
                 stat.text = "[FFAE00]Focus + " + val.ToString("F2") + "%";
@@ -966,7 +966,7 @@ public class PlayerStatusWindow : MonoBehaviour
 
             if (eq_dmg > 0)
             {
-                damage.text += a + Mathf.FloorToInt(eq_dmg) + b;
+                damage.text += bonusOpen + Mathf.FloorToInt(eq_dmg) + bonusClose;
             }
         }
 
@@ -976,7 +976,7 @@ public class PlayerStatusWindow : MonoBehaviour
 
         if (eq_def > 0)
         {
-            defense.text += a + Mathf.FloorToInt(eq_def) + b;
+            defense.text += bonusOpen + Mathf.FloorToInt(eq_def) + bonusClose;
         }
 
         stunResist = player.stunResist + player.Stun() * (tempStr - STR - eq_STR);
@@ -984,7 +984,7 @@ public class PlayerStatusWindow : MonoBehaviour
 
         if (eq_stunResist > 0 || p_stun>0)
         {
-            stunRes.text += a + (eq_stunResist+p_stun).ToString("F2") + "%" + b;
+            stunRes.text += bonusOpen + (eq_stunResist+p_stun).ToString("F2") + "%" + bonusClose;
         }
 
         // This also opens the details panel, so the preview is visible.
@@ -1010,21 +1010,21 @@ public class PlayerStatusWindow : MonoBehaviour
         aspd.text = "[00ff00]" + atkSpeed.ToString("F2") + "%";
         if (eq_atkSpeed > 0)
         {
-            aspd.text += a + eq_atkSpeed.ToString("F2") + "%" + b;
+            aspd.text += bonusOpen + eq_atkSpeed.ToString("F2") + "%" + bonusClose;
         }
 
         crit = player.critical + player.Crit() * (tempAgi - AGI - eq_AGI);
         critical.text = "[00ff00]" + crit.ToString("F2") + "%";
         if (eq_crit > 0)
         {
-            critical.text += a + eq_crit.ToString("F2") + "%" + b;
+            critical.text += bonusOpen + eq_crit.ToString("F2") + "%" + bonusClose;
         }
 
         cdRed = player.cooldownRed + player.CdRed() * (tempAgi - AGI - eq_AGI);
         CdRed.text = "[00ff00]" + cdRed.ToString("F2") + "%";
         if (eq_cdRed > 0)
         {
-            CdRed.text += a+eq_cdRed.ToString("F2")+"%"+b;
+            CdRed.text += bonusOpen+eq_cdRed.ToString("F2")+"%"+bonusClose;
         }
 
         DecreaseSP();
@@ -1051,7 +1051,7 @@ public class PlayerStatusWindow : MonoBehaviour
 
             if (eq_dmg > 0)
             {
-                damage.text += a + Mathf.FloorToInt(eq_dmg) + b;
+                damage.text += bonusOpen + Mathf.FloorToInt(eq_dmg) + bonusClose;
             }
         }
 
@@ -1059,14 +1059,14 @@ public class PlayerStatusWindow : MonoBehaviour
         maxMp.text = "[00ff00]" + mp;
         if (eq_mp > 0)
         {
-            maxMp.text += a + eq_mp + b;
+            maxMp.text += bonusOpen + eq_mp + bonusClose;
         }
 
         mpRegen = player.mpRegen + player.MpRegen() * (tempInt - INT - eq_INT);
         MpRegen.text = "[00ff00]" + mpRegen.ToString("F2");
         if (eq_mpRegen > 0)
         {
-            MpRegen.text += a + eq_mpRegen + b;
+            MpRegen.text += bonusOpen + eq_mpRegen + bonusClose;
         }
 
         DecreaseSP();
@@ -1091,7 +1091,7 @@ public class PlayerStatusWindow : MonoBehaviour
 
         if (eq_hp > 0)
         {
-            maxHp.text += a + eq_hp + b;
+            maxHp.text += bonusOpen + eq_hp + bonusClose;
         }
 
         // VIT raises HP, HP regen and all three elemental resistances.
@@ -1099,28 +1099,28 @@ public class PlayerStatusWindow : MonoBehaviour
         HpRegen.text = "[00ff00]" + hpRegen.ToString("F2");
         if (eq_hpRegen > 0)
         {
-            HpRegen.text += a + eq_hpRegen + b;
+            HpRegen.text += bonusOpen + eq_hpRegen + bonusClose;
         }
 
         flameResist = player.flameResist + player.EleRes() * (tempVit - VIT - eq_VIT);
         FireRes.text = "[00ff00]" + flameResist.ToString("F2") + "%";
         if (eq_flameResist > 0)
         {
-            FireRes.text += a + eq_flameResist.ToString("F2") + "%" + b;
+            FireRes.text += bonusOpen + eq_flameResist.ToString("F2") + "%" + bonusClose;
         }
 
         iceResist = player.iceResist + player.EleRes() * (tempVit - VIT - eq_VIT);
         IceRes.text = "[00ff00]" + iceResist.ToString("F2") + "%";
         if (eq_iceResist > 0)
         {
-            IceRes.text += a + eq_iceResist.ToString("F2") + "%" + b;
+            IceRes.text += bonusOpen + eq_iceResist.ToString("F2") + "%" + bonusClose;
         }
 
         poisonResist = player.poisonResist + player.EleRes() * (tempVit - VIT - eq_VIT);
         PoisonRes.text = "[00ff00]" + poisonResist.ToString("F2") + "%";
         if (eq_poisonResist > 0)
         {
-            PoisonRes.text += a + eq_poisonResist.ToString("F2") + "%" + b;
+            PoisonRes.text += bonusOpen + eq_poisonResist.ToString("F2") + "%" + bonusClose;
         }
 
         DecreaseSP();
